@@ -1,0 +1,8 @@
+/// <summary>
+/// No members, so this class carries no behavior.
+/// </summary>
+public class GeneralSharingiOSBridge
+{
+
+
+}

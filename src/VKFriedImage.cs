@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Pairs a downloaded texture with the user id it belongs to.
+/// </summary>
+public class VKFriedImage
+{
+	public Texture2D Img;
+	public long VKUserId;
+	
+}
