@@ -213,11 +213,13 @@ namespace net.priririx.zigzag{
 		private void Init(){
 			processStack = new System.Collections.Generic.Stack<GameProcess>();
 			
+			// Read before the sound state is loaded and before ChangeGameProcess, which both use it.
+			_backgroundAudio = GetComponent<AudioSource>();
+			
 			LoadFromPlayerPrefs();
 			
 			// Russian system language opens on VkLoginScreen, which pushes nothing, so the back
-			// stack stays empty until Menu is entered. Both branches reach ChangeGameProcess,
-			// which uses _backgroundAudio before GetComponent below runs.
+			// stack stays empty until Menu is entered.
 			switch(Application.systemLanguage)
 			{
 				case SystemLanguage.Russian:
@@ -231,8 +233,10 @@ namespace net.priririx.zigzag{
 					break;
 				}
 			}
-			
-			_backgroundAudio = GetComponent<AudioSource>();
+		}
+		
+		void OnApplicationQuit(){
+			SaveToPlayerPrefs();
 		}
 
         public float ContinueGameSpeed = 1f;

@@ -39,6 +39,7 @@ namespace net.priririx.zigzag.GUI{
 				GameObject tmpGO = Instantiate ( templateVkRateTable.gameObject );
 				tmpGO.transform.SetParent (RateTablePanel.transform.GetChild (0), false);
 				GUIVkUserValue guiVkUserValue = tmpGO.GetComponent <GUIVkUserValue> ();
+				guiVkUserValue.SetFriendValues (vkProf, true, VkController.Instance);
 			}
 		}
 	}

@@ -1,0 +1,6 @@
+namespace net.priririx.Lang {
+	public enum Languagelist {
+		ENG,
+		RUS
+	}
+}
