@@ -98,6 +98,8 @@ public static class Scenes
         Button(gameOver, "showRewardedButton", gameOverManager.ClickShowRewardedVideo);
         Button(gameOver, "inviteFriendsButton", gameOverManager.ClickInviteFriends);
         Button(Find(canvas, "continueRect"), "ContinueButton", gui.ClickContinueGame);
+        Find(gameOver, "showRewardedButton").SetActive(false);
+        Find(gameOver, "inviteFriendsButton").SetActive(false);
         Button(Find(canvas, "vkLoginPanel"), "LoginButton", gui.ClickToLoginVk);
         Button(Find(canvas, "vkUserInfoPanel"), "LogoutButton", gui.ClickToLogoutVk);
         Button(Find(canvas, "vkInviteFriendsPanel"), "FriendsButton", gui.ClickToVkFriends);
@@ -184,7 +186,7 @@ public static class Scenes
     {
         GameObject go = Child(parent, name);
         if (type == typeof(Button)) go.AddComponent<Image>();
-        Component c = go.AddComponent(type);
+        Component c = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
         if (type == typeof(Button)) Child(go.transform, "Label").AddComponent<Text>();
         Wire(c, shared);
         return c;

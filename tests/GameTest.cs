@@ -44,6 +44,7 @@ public abstract class GameTest : IDisposable
             probe.Stop();
         }
         if (withServer && server == null) server = VkServer.Program.Start(port);
+        AdNetwork.Ads.BannerVisible = false;
         Scenes.Boot("http://127.0.0.1:" + port);
     }
 
@@ -70,6 +71,9 @@ public abstract class GameTest : IDisposable
     protected static GameObject Shown(string name) => Scenes.ActiveObjects().FirstOrDefault(go => go.name == name);
 
     protected static string Text(string name) => Shown(name).GetComponent<Text>().text;
+
+    protected static string[] Texts(string name) =>
+        Scenes.ActiveObjects().Where(go => go.name == name).Select(go => go.GetComponent<Text>().text).ToArray();
 
     protected static int Count(string name) => Scenes.ActiveObjects().Count(go => go.name == name);
 

@@ -9,7 +9,7 @@ namespace AdNetwork
     {
         internal static bool VideoPlaysToEnd = true;
 
-        public static bool BannerVisible { get; private set; }
+        public static bool BannerVisible { get; internal set; }
 
         public static void RequestRewardedVideo(Action<bool> onLoaded) => onLoaded(true);
 
