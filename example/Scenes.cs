@@ -196,7 +196,7 @@ public static class Scenes
     // a template is kept under a hidden holder, as a prefab is kept out of the scene.
     private static void Wire(Component c, Dictionary<Type, Component> shared)
     {
-        if (!c.GetType().Namespace?.StartsWith("net.priririx") ?? true) return;
+        if (!(c.GetType().Namespace ?? "").StartsWith("net.priririx")) return;
         for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using com.calroRix.VkUnityPlugin;
-using Facebook.MiniJSON;
 using net.priririx.zigzag;
-using net.priririx.zigzag.WWWRequest;
 using UnityEngine;
 using Xunit;
 

@@ -25,7 +25,6 @@ namespace net.priririx.zigzag{
 		public event Action<List<VkProfile>> OnRateTableComplete;
 
 		// Address of the VK server, e.g. http://127.0.0.1:8090
-		[SerializeField]
 		public string ServerUrl;
 
 		public bool IsLogged { get; private set; }
