@@ -171,7 +171,6 @@ namespace UnityEngine
                 DestroyComponent((Component)obj);
                 return;
             }
-            if (go.activeInHierarchy) Activate(go, false);
             DestroyTree(go);
             go.transform.parentTransform?.children.Remove(go.transform);
         }
