@@ -26,6 +26,13 @@ public static class Scenes
     private static readonly int[] MapCosts = { 0, 150, 400 };
     private static readonly Color[] MapColors = { new Color(0.9f, 0.8f, 0.5f), new Color(0.3f, 0.6f, 0.3f), new Color(0.9f, 0.9f, 1f) };
 
+    // Serialized fields that a scene holds inside another field of the same component: labels in their buttons, a panel's contents
+    private static readonly Dictionary<string, string> Holders = new Dictionary<string, string>
+    {
+        { "buyButtonText", "buyButton" }, { "notBuyButtonText", "notBuyButton" },
+        { "firstNameLabel", "vkUserInfoPanel" }, { "secondNameLabel", "vkUserInfoPanel" }, { "avatarSprite", "vkUserInfoPanel" },
+    };
+
     /// <summary>Builds the objects kept across scenes and loads StartMenu.</summary>
     public static void Boot(string vkServerUrl)
     {
@@ -40,7 +47,7 @@ public static class Scenes
         GameResourcesManager manager = resources.AddComponent<GameResourcesManager>();
         GameObject prefabs = Child(resources.transform, "Prefabs");
         prefabs.SetActive(false);
-        manager.PlayerTemplates = Cars.Select((car, i) => new PlayerTemplate { name = car, cost = CarCosts[i], templatePlayer = Child(prefabs.transform, car) }).ToArray();
+        manager.PlayerTemplates = Cars.Select((car, i) => new PlayerTemplate { name = car, cost = CarCosts[i], templatePlayer = Model(prefabs.transform, car) }).ToArray();
         manager.GameTemplates = Maps.Select((map, i) => new GameTemplate
         {
             name = map, cost = MapCosts[i], backgroundColor = MapColors[i],
@@ -70,6 +77,7 @@ public static class Scenes
         GUIController gui = Add<GUIController>(canvas.transform, "GUI", shared);
         foreach (Transform panel in Children(gui.transform).ToArray()) panel.gameObject.SetActive(false);
         popup.gameObject.SetActive(false);
+        popup.OneYesButton.gameObject.SetActive(false);
         GameObject loading = Find(canvas, "guiLoadingPanel");
         TweenText loadingText = Add<TweenText>(loading.transform, "LoadingText", null);
         Set(loadingText, "section", "Global");
@@ -109,6 +117,7 @@ public static class Scenes
         Button(friends.gameObject, "NotGameFriendsButton", friends.ClickOnNotGameFriendsButton);
         Button(friends.gameObject, "InGameFriendsButton", friends.ClickOnInGameFriendsButton);
         Button(friends.gameObject, "BackButton", gui.ClickToVkPanel);
+        Find(friends.gameObject, "InGameFriendsPanel").SetActive(false);
         Button(Find(canvas, "guiInviteFriendsForRewarded"), "BackButton", gui.ClickToGameOver);
         Button(rateTable.gameObject, "BackButton", () => rateTable.gameObject.SetActive(false), gui.ClickMainMenu);
 
@@ -121,8 +130,8 @@ public static class Scenes
         GameObject intro = new GameObject("Intro");
         intro.SetActive(false);
         GUIIntro guiIntro = intro.AddComponent<GUIIntro>();
-        Set(guiIntro, "introListCars", Cars.Select(car => Child(intro.transform, "Intro" + car)).ToArray());
-        Set(guiIntro, "templates", Maps.Select(map => Child(intro.transform, "Intro" + map)).ToArray());
+        Set(guiIntro, "introListCars", Cars.Select(car => Model(intro.transform, "Intro" + car)).ToArray());
+        Set(guiIntro, "templates", Maps.Select(map => Model(intro.transform, "Intro" + map)).ToArray());
         canvas.SetActive(true);
         intro.SetActive(true);
     }
@@ -145,7 +154,7 @@ public static class Scenes
         ground.AddComponent<Renderer>().sharedMaterial = new Material("Ground");
         Transform[] roads = Enumerable.Range(0, 10).Select(i =>
         {
-            GameObject road = Child(world.transform, "Road" + i);
+            GameObject road = Child(world.transform, "Road");
             road.transform.position = new Vector3(0, 0, 2 * i);
             Child(road.transform, "Surface").AddComponent<Renderer>().sharedMaterial = new Material("Road");
             return road.transform;
@@ -179,6 +188,14 @@ public static class Scenes
         return go;
     }
 
+    // A model of the scene: an object that renders
+    private static GameObject Model(Transform parent, string name)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<Renderer>();
+        return go;
+    }
+
     private static T Add<T>(Transform parent, string name, Dictionary<Type, Component> shared) where T : Component =>
         (T)Add(typeof(T), parent, name, shared);
 
@@ -208,7 +225,7 @@ public static class Scenes
                     f.SetValue(c, known);
                     continue;
                 }
-                Transform parent = c.transform;
+                Transform parent = Holders.TryGetValue(f.Name, out string holder) && t.GetField(holder, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c) is GameObject held ? held.transform : c.transform;
                 if (f.Name.StartsWith("template"))
                 {
                     parent = Child(c.transform, "Templates").transform;
@@ -291,24 +308,45 @@ public static class Scenes
         shop.GetType().GetMethod("PointerUp").Invoke(shop, new object[] { new PointerEventData() });
     }
 
-    /// <summary>The screen: the active objects of the scene with their texts and buttons.</summary>
+    /// <summary>The screen: the active objects of the scene with their texts, buttons, models, pictures and music.</summary>
     public static string Show()
     {
         StringBuilder screen = new StringBuilder("Scene " + SceneManager.GetActiveScene().name + Environment.NewLine);
         foreach (GameObject root in Player.Roots.Where(go => go.activeInHierarchy && !go.name.StartsWith("[")))
-            Print(root, 0, screen);
+            screen.Append(Print(root, 0));
         return screen.ToString();
     }
 
-    private static void Print(GameObject go, int depth, StringBuilder screen)
+    // An object's lines: its own, then its active children's; like objects in a row, such as the roads, are shown once
+    private static string Print(GameObject go, int depth)
+    {
+        StringBuilder inside = new StringBuilder();
+        string previous = null;
+        foreach (Transform child in go.GetComponent<Button>() != null ? new Transform[0] : Children(go.transform))
+        {
+            string shown = child.gameObject.activeSelf ? Print(child.gameObject, depth + 1) : "";
+            if (shown != previous) inside.Append(shown);
+            previous = shown;
+        }
+        string line = Line(go) ?? (inside.Length > 0 ? go.name : null);
+        return line == null ? "" : new string(' ', 2 * depth) + line + Environment.NewLine + inside;
+    }
+
+    // What an object shows itself: a button with the texts inside it, a text, a model's material, a camera's background, a picture, the music
+    private static string Line(GameObject go)
     {
         Button button = go.GetComponent<Button>();
         Text text = go.GetComponent<Text>();
-        string line = button != null ? "[" + go.name + "] " + (go.transform.childCount > 0 ? go.transform.GetChild(0).GetComponent<Text>()?.text : "") + (button.interactable ? "" : " (disabled)")
-            : text != null ? go.name + ": " + text.text : go.GetComponentsInChildren<Text>().Length > 0 ? go.name : null;
-        if (line != null) screen.Append(new string(' ', 2 * depth)).AppendLine(line);
-        if (button != null) return;
-        foreach (Transform child in Children(go.transform))
-            if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1, screen);
+        Renderer model = go.GetComponent<Renderer>();
+        Camera camera = go.GetComponent<Camera>();
+        Sprite picture = go.GetComponent<Image>()?.sprite;
+        AudioSource music = go.GetComponent<AudioSource>();
+        return button != null ? "[" + go.name + "] " + string.Join(" ", go.GetComponentsInChildren<Text>().Select(label => label.text).Where(label => label != "")) + (button.interactable ? "" : " (disabled)")
+            : text != null ? go.name + ": " + text.text
+            : model != null ? go.name + (model.sharedMaterial != null ? ": material " + model.sharedMaterial.name : "")
+            : camera != null ? go.name + ": background " + camera.backgroundColor
+            : picture != null ? go.name + ": picture " + picture.texture.width + "x" + picture.texture.height
+            : music != null ? go.name + ": music " + (music.isPlaying ? "playing" : "stopped") + (music.mute ? ", muted" : "")
+            : null;
     }
 }

@@ -65,6 +65,7 @@ public class ExampleTests : GameTest
         Assert.Equal("BUY" + System.Environment.NewLine + "$100", Text("buyButtonText"));
         Press("buyButton");
         Assert.Equal("$50", Text("totalMoneyText"));
+        Assert.DoesNotContain("$100", Scenes.Show());
         Press("selectButton");
         Assert.NotNull(Shown("alreadySelectedText"));
         Assert.Null(Shown("selectButton"));
@@ -90,6 +91,7 @@ public class ExampleTests : GameTest
         Assert.StartsWith("ForestGround", Shown("Ground").GetComponent<Renderer>().sharedMaterial.name);
         Assert.Same(forest.roadMaterial, Shown("Surface").GetComponent<Renderer>().sharedMaterial);
         Assert.Equal(forest.backgroundColor, Object.FindObjectOfType<Camera>().backgroundColor);
+        Assert.Contains("Surface: material ForestRoad", Scenes.Show());
         Press("buyButton");
         Press("selectButton");
         Assert.Equal("$50", Text("totalMoneyText"));
@@ -109,6 +111,7 @@ public class ExampleTests : GameTest
         Press("VkButton");
         Press("soundButton");
         Assert.True(music.mute);
+        Assert.Contains("GameResourcesManager: music playing, muted", Scenes.Show());
         Assert.Equal("OFF", Text("soundButtonText"));
         Press("soundButton");
         Assert.False(music.mute);

@@ -60,6 +60,7 @@ public class VkTests : GameTest
         Press("LogoutButton");
         Assert.NotNull(Shown("vkLoginPanel"));
         Assert.Null(Shown("vkUserInfoPanel"));
+        Assert.DoesNotContain("PETROV", Scenes.Show());
     }
 
     [Fact]
@@ -68,8 +69,13 @@ public class VkTests : GameTest
         Boot();
         LogIn();
         Press("FriendsButton");
-        Until(() => Count("inviteButton") == 20 && Count("bestScoreLabel") == 5);
+        Until(() => Count("inviteButton") == 20);
+        Assert.Equal(0, Count("bestScoreLabel"));
+        Press("InGameFriendsButton");
+        Until(() => Count("bestScoreLabel") == 5);
         Assert.Equal(new[] { "120", "75", "33", "18", "5" }, Texts("bestScoreLabel"));
+        Assert.Equal(0, Count("inviteButton"));
+        Press("NotGameFriendsButton");
         Scenes.Scroll("invite");
         Until(() => Count("inviteButton") == 27);
         Scenes.Scroll("invite");
