@@ -129,7 +129,7 @@ public class ExampleTests : GameTest
         Press("shareButton");
         string png = Directory.GetFiles(DataPath, "*.png").Single();
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
-        Assert.Contains("startActivity: action=android.intent.action.SEND type=image/jpeg", Output.ToString());
+        Assert.Contains("startActivity: action=android.intent.action.SEND type=image/png", Output.ToString());
         Assert.Contains("android.intent.extra.STREAM=file://" + png, Output.ToString());
         Assert.Contains("android.intent.extra.TEXT=Я набрал 21 очко на этой дороге!", Output.ToString());
     }

@@ -50,6 +50,8 @@ public class StateTests : GameTest
         Assert.Equal(GameProcess.VkPanel, Game.Process);
         Game.BackProcessFromStack();
         Assert.Equal(GameProcess.Menu, Game.Process);
+        Game.BackProcessFromStack();
+        Assert.Equal(GameProcess.Menu, Game.Process);
 
         Game.ChangeGameProcess(GameProcess.Settings);
         Game.ChangeGameProcess(GameProcess.Loading);

@@ -75,6 +75,8 @@ public class VkTests : GameTest
         Until(() => Count("bestScoreLabel") == 5);
         Assert.Equal(new[] { "120", "75", "33", "18", "5" }, Texts("bestScoreLabel"));
         Assert.Equal(0, Count("inviteButton"));
+        Press("BackButton");
+        Press("FriendsButton");
         Press("NotGameFriendsButton");
         Scenes.Scroll("invite");
         Until(() => Count("inviteButton") == 27);

@@ -168,7 +168,8 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go == null)
             {
-                DestroyComponent((Component)obj);
+                if (obj is Component component) DestroyComponent(component);
+                else obj.destroyed = true;
                 return;
             }
             DestroyTree(go);

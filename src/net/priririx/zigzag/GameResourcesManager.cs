@@ -404,7 +404,7 @@ namespace net.priririx.zigzag{
 		*/
 		
 		public void BackProcessFromStack(){
-			if(processStack.Count > 0){
+			if(processStack.Count > 1){
 				// The first pop drops the current screen and the second gives the one to return
 				// to. ChangeGameProcess then pushes that screen again if its case pushes. With a
 				// stack of Menu then Settings, Menu is left alone on the stack.

@@ -37,6 +37,7 @@ namespace net.priririx.zigzag.GUI
         int inviteFriendListOffset;
         int inGameFriendListOffset;
         bool isLoading;
+        bool isInGameLoading;
 
         void OnEnable()
         {
@@ -53,7 +54,8 @@ namespace net.priririx.zigzag.GUI
                 InGameLoadingPanel.SetActive(true);
                 VkController.Instance.GetAlreadyGameVkUserFriends(0, inGameFriendListLength, inGameFriendListOffset);
             }
-            isLoading = true;
+            isLoading = inviteFriendListOffset == 0;
+            isInGameLoading = inGameFriendListOffset == 0;
         }
         void OnDisable()
         {
@@ -96,11 +98,11 @@ namespace net.priririx.zigzag.GUI
         {
             if (pos.y <= 0)
             {
-                if (VkController.Instance.AlreadyGameFriendsCount > inGameFriendListOffset && !isLoading)
+                if (VkController.Instance.AlreadyGameFriendsCount > inGameFriendListOffset && !isInGameLoading)
                 {
                     InGameLoadingPanel.SetActive(true);
                     VkController.Instance.GetAlreadyGameVkUserFriends(0, inGameFriendListLength, inGameFriendListOffset);
-                    isLoading = true;
+                    isInGameLoading = true;
 
                     Debug.Log("Send request GetAlreadyGameVkUserFriends");
                 }
@@ -135,7 +137,7 @@ namespace net.priririx.zigzag.GUI
                 vkUser.SetGUIPopupWindowInstance(popupWindow);
             }
             inGameFriendListOffset += inGameFriendListLength;
-            isLoading = false;
+            isInGameLoading = false;
         }
         #endregion
     }

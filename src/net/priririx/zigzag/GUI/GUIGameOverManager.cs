@@ -99,18 +99,18 @@ namespace net.priririx.zigzag.GUI
                 bgCenterRect.gameObject.SetActive(true);
                 continueRect.gameObject.SetActive(false);
 
-                if(!GameResourcesManager.Instance.IsNoAds && !FyberIntegration.Instance.IsLoadedInterstitial)
+                if(!GameResourcesManager.Instance.IsNoAds && FyberIntegration.Instance != null && !FyberIntegration.Instance.IsLoadedInterstitial)
                 {
                     Debug.Log("Request load intersititial");
                     FyberIntegration.Instance.RequestInterstitial();
                 }
-                if (GameResourcesManager.Instance.CountForShowInterstitial >= INTERSTITIAL_DELAY && !GameResourcesManager.Instance.IsNoAds)
+                if (GameResourcesManager.Instance.CountForShowInterstitial >= INTERSTITIAL_DELAY && !GameResourcesManager.Instance.IsNoAds && FyberIntegration.Instance != null)
                 {
                     FyberIntegration.Instance.ShowInterstitial();
                     GameResourcesManager.Instance.CountForShowInterstitial = 0;
                     Debug.Log("Show interstitial");
                 }
-                if (!FyberIntegration.Instance.IsLoadedRewardedVideoAd)
+                if (FyberIntegration.Instance != null && !FyberIntegration.Instance.IsLoadedRewardedVideoAd)
                 {
                     Debug.Log("RequestRewardedVideo");
                     FyberIntegration.Instance.RequestRewardedVideo();

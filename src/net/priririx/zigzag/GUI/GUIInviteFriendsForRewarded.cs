@@ -32,7 +32,7 @@ namespace net.priririx.zigzag.GUI
                 NotGameLoadingPanel.SetActive(true);
                 VkController.Instance.GetInviteVkUserFriends(0, inviteFriendListLength, inviteFriendListOffset);
             }
-            isLoading = true;
+            isLoading = inviteFriendListOffset == 0;
         }
         void OnDisable()
         {
