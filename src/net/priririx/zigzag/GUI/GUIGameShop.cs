@@ -96,12 +96,12 @@ namespace net.priririx.zigzag.GUI
                 if (nextRoadSection.position.z - currPlayer.transform.position.z < 20)
                 {
                     Transform next = null;
-                    float t = nextRoadSection.position.z;
+                    float minDistance = nextRoadSection.position.z;
                     for (int road = 0; road < roadObjects.Length; road++)
                     {
-                        if (roadObjects[road].position.z < t)
+                        if (roadObjects[road].position.z < minDistance)
                         {
-                            t = roadObjects[road].position.z;
+                            minDistance = roadObjects[road].position.z;
                             next = roadObjects[road];
                         }
                     }

@@ -44,9 +44,9 @@ namespace net.priririx.zigzag.GUI{
 
 		private float timeIsNeedCheckBestScore;
 
-		private float attempsIsNeedCheckAvatar;
+		private float attemptsIsNeedCheckAvatar;
 
-		private float attempsIsNeedCheckBestScore;
+		private float attemptsIsNeedCheckBestScore;
 
 		private void Update () {
 			if (isNeedCheckAvatar) {
@@ -56,10 +56,10 @@ namespace net.priririx.zigzag.GUI{
 						avatarSprite.sprite = vkProfile.Avatar;
 						isNeedCheckAvatar = false;
 					} else {
-						attempsIsNeedCheckAvatar++;
-						if (attempsIsNeedCheckAvatar > 5) {
+						attemptsIsNeedCheckAvatar++;
+						if (attemptsIsNeedCheckAvatar > 5) {
 							isNeedCheckAvatar = false;
-							attempsIsNeedCheckAvatar = 0;
+							attemptsIsNeedCheckAvatar = 0;
 						}
 					}
 					timeIsNeedCheckAvatar = 0f;
@@ -71,7 +71,7 @@ namespace net.priririx.zigzag.GUI{
 			if (vkProfile != null) {
 				if (vkProfile.Avatar == null) {
 					timeIsNeedCheckAvatar = 0;
-					attempsIsNeedCheckAvatar = 0;
+					attemptsIsNeedCheckAvatar = 0;
 					isNeedCheckAvatar = true;
 				}
 			}

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Pairs a downloaded texture with the user id it belongs to.
 /// </summary>
-public class VKFriedImage
+public class VKFriendImage
 {
 	public Texture2D Img;
 	public long VKUserId;

@@ -1,4 +1,4 @@
-public static class Extentions
+public static class Extensions
 {
     /// <summary>
     /// Works on a null reference because it is an extension method.
