@@ -93,11 +93,11 @@ namespace net.priririx.zigzag.GUI{
 		// Callback вступления в группу
 		private void vkController_OnJoinGroupComplete (long groupId) {
 			// если подписались в группу Zig Zag
-			if (groupId == 104124284) {
+			if (groupId == VkController.OUR_GAME_GROUP_ID) {
 				groupVkOurGameButton.onClick.RemoveAllListeners ();
 				groupVkOurGameButton.onClick.AddListener (VkController.Instance.OnOpenOurGroupVkClick);
 				groupOurVkGameButtonLabel.text = LanguageManager.Instance.GetText ("SettingsScreen", "Move");
-			} else if (groupId == 78616012) {
+			} else if (groupId == VkController.VK_GAME_GROUP_ID) {
 				groupVkGameButton.onClick.RemoveAllListeners ();
 				groupVkGameButton.onClick.AddListener (VkController.Instance.OnOpenVkGameClick);
 				groupVkGameButtonLabel.text = LanguageManager.Instance.GetText ("SettingsScreen", "Move");
@@ -129,7 +129,7 @@ namespace net.priririx.zigzag.GUI{
 						popupWindow.gameObject.SetActive (true);
 						popupWindow.YesButton.onClick.RemoveAllListeners ();
 						popupWindow.YesButton.onClick.AddListener (delegate {
-							VkController.Instance.JoinVkGroup (104124284, 104124284L);
+							VkController.Instance.JoinVkGroup (VkController.OUR_GAME_GROUP_ID, VkController.OUR_GAME_GROUP_ID);
 							popupWindow.gameObject.SetActive (false);
 						});
 						popupWindow.NoButton.onClick.RemoveAllListeners ();
@@ -150,7 +150,7 @@ namespace net.priririx.zigzag.GUI{
 						popupWindow.gameObject.SetActive (true);
 						popupWindow.YesButton.onClick.RemoveAllListeners ();
 						popupWindow.YesButton.onClick.AddListener (delegate {
-							VkController.Instance.JoinVkGroup (78616012, 78616012L);
+							VkController.Instance.JoinVkGroup (VkController.VK_GAME_GROUP_ID, VkController.VK_GAME_GROUP_ID);
 							popupWindow.gameObject.SetActive (false);
 						});
 						popupWindow.NoButton.onClick.RemoveAllListeners ();
