@@ -24,8 +24,7 @@ namespace com.calroRix.VkUnityPlugin
 		/// <param name="request">Request.</param>
 		IEnumerator _download(DownloadRequest d)
 		{
-			string request = d.url;
-			WWW www = new WWW(Uri.EscapeUriString( request) ) ;
+			WWW www = new WWW(Uri.EscapeUriString(d.url));
 			yield return www;
 			// Set before the callback so onFinished can read it. This also happens when the
 			// request failed.

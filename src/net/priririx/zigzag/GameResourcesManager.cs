@@ -94,9 +94,9 @@ namespace net.priririx.zigzag{
 				// back.
 				if(isNoAds)
 				{
-					if(net.priririx.ads.FyberIntegration.Instance != null)
+					if(FyberIntegration.Instance != null)
 					{
-						net.priririx.ads.FyberIntegration.Instance.HideBottomBanner();
+						FyberIntegration.Instance.HideBottomBanner();
 					}
 				}
 				if(OnNoAdsChangeState != null){
@@ -122,7 +122,7 @@ namespace net.priririx.zigzag{
 			}
 		}
 		
-		private System.Collections.Generic.Stack<GameProcess> processStack;
+		private Stack<GameProcess> processStack;
 		
 		private int currentPlayerTemplateId;
 		
@@ -211,7 +211,7 @@ namespace net.priririx.zigzag{
 		}
 		
 		private void Init(){
-			processStack = new System.Collections.Generic.Stack<GameProcess>();
+			processStack = new Stack<GameProcess>();
 			
 			// Read before the sound state is loaded and before ChangeGameProcess, which both use it.
 			_backgroundAudio = GetComponent<AudioSource>();
@@ -279,11 +279,10 @@ namespace net.priririx.zigzag{
 		*/
 		public void LoadFromPlayerPrefs(){
 			this.BestScore = PlayerPrefs.GetInt(BEST_SCORE, 0);
-			int flgNoAds = PlayerPrefs.GetInt(NO_ADS, 0);
-			IsNoAds = flgNoAds == 1 ? true : false;
+			IsNoAds = PlayerPrefs.GetInt(NO_ADS, 0) == 1;
 			// Sound defaults to on. Only a stored 1 counts as true, so any other stored value
 			// turns sound off.
-			IsSoundEnable = PlayerPrefs.GetInt(SOUND_ON, 1) == 1 ? true : false;
+			IsSoundEnable = PlayerPrefs.GetInt(SOUND_ON, 1) == 1;
 			TotalMoney = PlayerPrefs.GetInt(TOTAL_MONEY, 0);
 			CurrentPlayerTemplateId = PlayerPrefs.GetInt(CURRENT_PLAYER_TEMPLATE_ID, 0);
 			CurrentGameTemplateId = PlayerPrefs.GetInt(CURRENT_GAME_TEMPLATE_ID, 0);
@@ -466,14 +465,14 @@ namespace net.priririx.zigzag{
 		public string GetBuyPlayerTemplates(){
 			// Stores bought indexes as a comma list. Templates 0 and 2 bought give "0,2", and none
 			// bought gives an empty string.
-			System.Collections.Generic.List<int> tempList = new System.Collections.Generic.List<int>();
+			List<int> tempList = new List<int>();
 			for(int i = 0; i < PlayerTemplates.Length;i++){
 				if(PlayerTemplates[i].isBuy){
 					tempList.Add(i);
 				}
 			}
 			
-			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			StringBuilder result = new StringBuilder();
 			for(int i = 0; i < tempList.Count; i++){
 				result.Append(tempList[i].ToString());
 				if(i < tempList.Count - 1){
@@ -487,13 +486,13 @@ namespace net.priririx.zigzag{
 			if(plTemplates == null){
 				return;
 			}
-			System.Collections.Generic.List<int> tempList = new System.Collections.Generic.List<int>();
+			List<int> tempList = new List<int>();
 			// Empty pieces are skipped. A non-number throws FormatException, and an index outside
 			// the array throws IndexOutOfRangeException.
-			string[] templates = plTemplates.ToString().Split(new char[]{','});
+			string[] templates = plTemplates.Split(new char[]{','});
 			for(int i = 0; i < templates.Length; i++){
 				if(!templates[i].Equals(string.Empty)){
-					tempList.Add(System.Convert.ToInt32(templates[i].ToString()));
+					tempList.Add(Convert.ToInt32(templates[i]));
 				}
 			}
 			
@@ -510,14 +509,14 @@ namespace net.priririx.zigzag{
 		
 		*/
 		public string GetBuyGameTemplates(){
-			System.Collections.Generic.List<int> tempList = new System.Collections.Generic.List<int>();
+			List<int> tempList = new List<int>();
 			for(int i = 0; i < GameTemplates.Length;i++){
 				if(GameTemplates[i].isBuy){
 					tempList.Add(i);
 				}
 			}
 			
-			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			StringBuilder result = new StringBuilder();
 			for(int i = 0; i < tempList.Count; i++){
 				result.Append(tempList[i].ToString());
 				if(i < tempList.Count - 1){
@@ -531,11 +530,11 @@ namespace net.priririx.zigzag{
 			if(gameTemplates == null){
 				return;
 			}
-			System.Collections.Generic.List<int> tempList = new System.Collections.Generic.List<int>();
-			string[] templates = gameTemplates.ToString().Split(new char[]{','});
+			List<int> tempList = new List<int>();
+			string[] templates = gameTemplates.Split(new char[]{','});
 			for(int i = 0; i < templates.Length; i++){
 				if(!templates[i].Equals(string.Empty)){
-					tempList.Add(System.Convert.ToInt32(templates[i].ToString()));
+					tempList.Add(Convert.ToInt32(templates[i]));
 				}
 			}
 			

@@ -134,8 +134,7 @@ namespace net.priririx.zigzag.GUI
         }
         double GetCurrentUnixTimestamp()
         {
-            var unixTimestamp = (DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-            return unixTimestamp;
+            return (DateTime.UtcNow - new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
         public void ClickShowRewardedVideo()
         {

@@ -260,7 +260,7 @@ namespace net.priririx.zigzag.GUI
             if (isPointerDown)
             {
                 var x = pointerData.position.x - prevPositionX;
-                followCamera.SetCurMouseX((x) * 0.1f);
+                followCamera.SetCurMouseX(x * 0.1f);
             }
             prevPositionX = pointerData.position.x;
             isPointerDown = true;

@@ -119,7 +119,7 @@ namespace net.priririx.zigzag.GUI {
 		private void ChangePlayerTemplate () {
 			DisableAllShopTemplates ();
 			if (!shopTemplates.ContainsKey (currentPlayerTemplateIndex)) {
-				GameObject playerGameObject = Instantiate (GameResourcesManager.Instance.PlayerTemplates [currentPlayerTemplateIndex].templatePlayer) as GameObject;
+				GameObject playerGameObject = Instantiate (GameResourcesManager.Instance.PlayerTemplates [currentPlayerTemplateIndex].templatePlayer);
 				playerGameObject.transform.position = playerPos;
 				shopTemplates.Add (currentPlayerTemplateIndex, playerGameObject);
 				currPlayer = playerGameObject;

@@ -80,7 +80,7 @@ namespace net.priririx.zigzag.GUI{
 		private void OnDisable () {}
 
 		// Установка значений соц. профиля
-		public void SetFriendValues (net.priririx.zigzag.WWWRequest.VkProfile vkFr, bool isInGame, VkController vkCont) {
+		public void SetFriendValues (VkProfile vkFr, bool isInGame, VkController vkCont) {
 			inviteButton.transform.GetChild (0).GetComponent<Text> ().text = LanguageManager.Instance.GetText ("FriendsScreen", "Invite");
 
 			vkProfile = vkFr;

@@ -55,7 +55,7 @@ namespace net.priririx.zigzag.WWWRequest
             rd.Add("buy_player_templates", vkProfile.BuyPlayerTemplates);
             rd.Add("buy_game_templates", vkProfile.BuyGameTemplates);
             rd.Add("total_money", vkProfile.TotalMoney);
-            return Json.Serialize(rd).ToString();
+            return Json.Serialize(rd);
         }
 
         /// <summary>
